@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ModeSelection : MonoBehaviour {
+
+	public static int modeNum;
+}

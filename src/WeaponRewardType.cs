@@ -1,0 +1,7 @@
+public enum WeaponRewardType
+{
+	EarnCash,
+	Baton,
+	FryingPan,
+	LightSaber
+}
