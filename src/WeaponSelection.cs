@@ -42,11 +42,8 @@ public class WeaponSelection : MonoBehaviour {
 		}
 		setTotalCash(cash = PlayerPrefs.GetInt ("Cash"));
 
-		// This runs while weaponIndex still holds its inspector value, so it shows that index as
-		// the price, not a price from weaponPrice; browsing later shows the real price.
-		setWeaponPrice (weaponIndex);
-
 		weaponIndex = PlayerPrefs.GetInt ("Weapon");
+		setWeaponPrice (weaponPrice [weaponIndex]);
 		activatingWeapons (weaponIndex);
 		unlockWeapons (weaponIndex);
 	}
@@ -97,7 +94,7 @@ public class WeaponSelection : MonoBehaviour {
 			if (rewardType == WeaponRewardType.EarnCash) 
 			{
 				PlayerPrefs.SetInt ("Cash", PlayerPrefs.GetInt ("Cash") + 100);
-				txt_cash.text = PlayerPrefs.GetInt ("Cash").ToString ();
+				setTotalCash (cash = PlayerPrefs.GetInt ("Cash"));
 			} 
 			else if (rewardType == WeaponRewardType.Baton) 
 			{
