@@ -330,6 +330,10 @@ public class WeaponSelection : MonoBehaviour {
 
 		if (PluginsInitialization.isPluginInitialized) 
 		{
+			// Sets rewardType back to this weapon's video counter, which WatchVideo may have left at
+			// the cash reward.
+			unlockWeapons (weaponIndex);
+
 			ConsoliAds.Instance.ShowRewardedVideo (3);
 			PluginsInitialization.isRewarded = false;
 		}

@@ -312,7 +312,7 @@ namespace UnityEngine
 		public static float timeScale = 1, deltaTime, timeSinceLevelLoad;
 	}
 
-	public enum RuntimePlatform { OSXEditor, Android }
+	public enum RuntimePlatform { Android }
 
 	public static class Application
 	{

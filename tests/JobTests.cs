@@ -118,7 +118,7 @@ public class JobTests : HostTest
 		PlayerPrefs.SetInt("BatonRV", 4);
 		PlayerPrefs.SetInt("PanRV", 14);
 		PlayerPrefs.SetInt("LightSaberRV", 28);
-		string[] screens = Screens(Play(Shop, "Shop btnEvents Right", "Shop btnEvents Right", "WatchToUnlock click",
+		string[] screens = Screens(Play(Shop, "Shop btnEvents Right", "Shop btnEvents Right", "Shop WatchVideo", "WatchToUnlock click",
 			"Shop btnEvents Right", "Shop btnEvents Right", "Shop btnEvents Right", "WatchToUnlock click", "Shop btnEvents Left", "Shop btnEvents Left",
 			"Shop btnEvents Left", "Shop btnEvents Left", "Shop btnEvents Left", "Shop btnEvents Left", "WatchToUnlock click"));
 		Assert.Contains("Watch 1 Video Ads", screens[^13]);

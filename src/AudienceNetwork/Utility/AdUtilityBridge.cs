@@ -18,9 +18,9 @@ internal class AdUtilityBridge : IAdUtilityBridge
         switch (Application.platform)
         {
         
-        case RuntimePlatform.OSXEditor: return new AdUtilityBridge();
+        case RuntimePlatform.Android: return new AdUtilityBridgeAndroid();
         
-        default: return new AdUtilityBridgeAndroid();
+        default: return new AdUtilityBridge();
         }
     }
 
