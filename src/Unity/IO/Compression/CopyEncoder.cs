@@ -12,15 +12,15 @@ namespace Unity.IO.Compression
 		private const int MaxUncompressedBlockSize = 65536;
 		public void GetBlock(DeflateInput input, OutputBuffer output, bool isFinal)
 		{
-			int num = 0;
+			int count = 0;
 			if (input != null)
 			{
 				// 5 bytes are reserved for the header and the LEN/NLEN words. The count is capped
 				// at 65531 so it fits in 16 bits.
-				num = Math.Min(input.Count, output.FreeBytes - 5 - output.BitsInBuffer);
-				if (num > 65531)
+				count = Math.Min(input.Count, output.FreeBytes - PaddingSize - output.BitsInBuffer);
+				if (count > MaxUncompressedBlockSize - PaddingSize)
 				{
-					num = 65531;
+					count = MaxUncompressedBlockSize - PaddingSize;
 				}
 			}
 			if (isFinal)
@@ -33,18 +33,17 @@ namespace Unity.IO.Compression
 			}
 			// A stored block's length fields must start byte-aligned.
 			output.FlushBits();
-			this.WriteLenNLen((ushort)num, output);
-			if (input != null && num > 0)
+			this.WriteLenNLen((ushort)count, output);
+			if (input != null && count > 0)
 			{
-				output.WriteBytes(input.Buffer, input.StartIndex, num);
-				input.ConsumeBytes(num);
+				output.WriteBytes(input.Buffer, input.StartIndex, count);
+				input.ConsumeBytes(count);
 			}
 		}
 		private void WriteLenNLen(ushort len, OutputBuffer output)
 		{
 			output.WriteUInt16(len);
-			ushort v = (ushort)~len;
-			output.WriteUInt16(v);
+			output.WriteUInt16((ushort)~len);
 		}
 	}
 }
