@@ -100,9 +100,7 @@ public class WeaponSelection : MonoBehaviour {
 			{
 				PlayerPrefs.SetInt ("BatonRV", (PlayerPrefs.GetInt ("BatonRV") + 1));
 
-				int phpRewarded = PlayerPrefs.GetInt ("BatonRV");
-
-				if (phpRewarded >= 5) 
+				if (PlayerPrefs.GetInt ("BatonRV") >= 5) 
 				{
 					PlayerPrefs.SetString ("Weapon2", "Unlock");
 					unlockWeapons (weaponIndex);
@@ -116,9 +114,7 @@ public class WeaponSelection : MonoBehaviour {
 			{
 				PlayerPrefs.SetInt ("PanRV", (PlayerPrefs.GetInt ("PanRV") + 1));
 
-				int mpRewarded = PlayerPrefs.GetInt ("PanRV");
-
-				if (mpRewarded >= 15) 
+				if (PlayerPrefs.GetInt ("PanRV") >= 15) 
 				{
 					PlayerPrefs.SetString ("Weapon5", "Unlock");
 					unlockWeapons (weaponIndex);
@@ -132,9 +128,7 @@ public class WeaponSelection : MonoBehaviour {
 			{
 				PlayerPrefs.SetInt ("LightSaberRV", (PlayerPrefs.GetInt ("LightSaberRV") + 1));
 
-				int lpRewarded = PlayerPrefs.GetInt ("LightSaberRV");
-
-				if (lpRewarded >= 30) 
+				if (PlayerPrefs.GetInt ("LightSaberRV") >= 30) 
 				{
 					PlayerPrefs.SetString ("Weapon12", "Unlock");
 					unlockWeapons (weaponIndex);
